@@ -1,0 +1,3 @@
+namespace KrakenV3ProCFU
+{
+}

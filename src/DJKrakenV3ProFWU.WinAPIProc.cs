@@ -1,0 +1,6 @@
+using System.Timers;
+using System.Windows.Forms;
+
+namespace KrakenV3ProCFU
+{
+}

@@ -1,0 +1,6 @@
+using CustomProgressBar;
+using System.Windows.Forms;
+
+namespace KrakenV3ProCFU
+{
+}
