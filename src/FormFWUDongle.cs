@@ -134,8 +134,9 @@ namespace KrakenV3ProCFU
                 }
              }
             // The comparison relies on the declaration order of eState. Only states up to
-            // DongleRemove react to plugging here.
-            if (curstate <= eState.DongleRemove)
+            // DongleRemove react to plugging here, but for DongleRESET, whose version check the
+            // updater's result rests on.
+            if (curstate <= eState.DongleRemove && curstate != eState.DongleRESET)
             {
                 // Exactly one device is present. A dongle in application mode gets its version
                 // checked. A bootloader alone starts the timer, whose tick (10 s) enables Update.
