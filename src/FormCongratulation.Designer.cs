@@ -60,6 +60,7 @@ namespace KrakenV3ProCFU
             // 
             this.buttonClose.BackColor = System.Drawing.Color.White;
             this.buttonClose.FlatAppearance.BorderSize = 0;
+            this.buttonClose.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.buttonClose.Font = new System.Drawing.Font("Microsoft Sans Serif", 11.25F);
             this.buttonClose.ForeColor = System.Drawing.Color.White;
             this.buttonClose.Location = new System.Drawing.Point(595, 505);

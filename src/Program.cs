@@ -28,20 +28,32 @@ namespace KrakenV3ProCFU
         /// </summary>
         public static Form CreatePage(PageIndex index)
         {
+            Form page;
             switch (index)
             {
                 case PageIndex.FormFWUDongle:
-                    return new FormFWUDongle();
+                    page = new FormFWUDongle();
+                    break;
                 case PageIndex.FormFWUConnHeadset:
                 case PageIndex.FormUpdateSTM32:
-                    return new FormFWUConnHeadset();
+                    page = new FormFWUConnHeadset();
+                    break;
                 case PageIndex.FormFWUUpdateHeadset:
-                    return new FormFWUUpdateHeadset();
+                    page = new FormFWUUpdateHeadset();
+                    break;
                 case PageIndex.FormCongratulation:
-                    return new FormCongratulation();
+                    page = new FormCongratulation();
+                    break;
                 default:
                     return null;
             }
+            // Mono paints no form whose background image is stretched; the page images are as
+            // large as the pages, so there they are drawn as they are.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                page.BackgroundImageLayout = ImageLayout.Tile;
+            }
+            return page;
         }
     }
 }
