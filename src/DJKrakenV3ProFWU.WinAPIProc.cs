@@ -179,14 +179,9 @@ namespace KrakenV3ProCFU
                 return;
             }
             Common.VidPid vidpid = new Common.VidPid(ids.Groups[1].Value, ids.Groups[2].Value, change == DBT_DEVICEARRIVAL);
-            foreach (Common.VidPid device in devices)
+            if (devices.Contains(vidpid))
             {
-                if (device == vidpid)
-                {
-                    device.connected = vidpid.connected;
-                    RaiseDeviceEvent?.Invoke(this, new DeviceListenerEvent(device, vidpid.connected));
-                    return;
-                }
+                RaiseDeviceEvent?.Invoke(this, new DeviceListenerEvent(vidpid, vidpid.connected));
             }
         }
     }
