@@ -59,17 +59,19 @@ static int contains(char lines[][32], int count, const char *id)
 }
 
 /*
- * lParam travels as 32 bits, so the broadcast lives in memory below 2^31; each message has its
- * own slot, reused only after SLOTS more messages.
+ * lParam travels as 32 bits, so the broadcast lives in memory below 2^31, mapped at the first free
+ * multiple of 256 MiB there (on x86-64 and Arm alike); each message has its own slot, reused only
+ * after SLOTS more messages.
  */
 static uint8_t *next_broadcast(const char *id)
 {
     static uint8_t *area = NULL;
     static int next = 0;
     char name[128];
-    if (area == NULL)
+    for (uintptr_t at = 0x10000000; area == NULL && at < 0x80000000u; at += 0x10000000)
     {
-        area = mmap(NULL, SLOTS * SLOT_SIZE, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT, -1, 0);
+        void *mapped = mmap((void *)at, SLOTS * SLOT_SIZE, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS | MAP_FIXED_NOREPLACE, -1, 0);
+        area = mapped == MAP_FAILED ? NULL : mapped;
     }
     uint8_t *slot = area + (next++ % SLOTS) * SLOT_SIZE;
     int len = snprintf(name, sizeof name, "\\\\?\\USB#%s#0000#{A5DCBF10-6530-11D2-901F-00C04FB951ED}", id) + 1;
