@@ -395,14 +395,16 @@ namespace KrakenV3ProCFU
                 }
 
                 // The buffer only grows. Array.Clear zeroes any tail beyond a shorter read, so the
-                // bytes past the read stay zero.
-                if (ReceivedData == null || ReceivedData.Length < headsetcomport.BytesToRead)
+                // bytes past the read stay zero. The count is taken once, so bytes that arrive
+                // meanwhile wait for the next event.
+                int bytestoread = headsetcomport.BytesToRead;
+                if (ReceivedData == null || ReceivedData.Length < bytestoread)
                 {
-                    ReceivedData = new Byte[headsetcomport.BytesToRead];
+                    ReceivedData = new Byte[bytestoread];
                 }
 
                 Array.Clear(ReceivedData, 0, ReceivedData.Length);
-                headsetcomport.Read(ReceivedData, 0, headsetcomport.BytesToRead);
+                headsetcomport.Read(ReceivedData, 0, bytestoread);
 
                 String GUIRecvData = BitConverter.ToString(ReceivedData);
                 String tempstrGetStr = "";

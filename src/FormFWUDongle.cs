@@ -40,9 +40,9 @@ namespace KrakenV3ProCFU
                 if (!e.IsConnected()) //removed
                 {
                     dongleconnect = false;
-                    // Removal with no bootloader present, in any state up to DongleRemove, returns
+                    // Removal with no bootloader present, in any state before DongleRemove, returns
                     // the form to the "plug in" look.
-                    if(!blconnect && curstate <= eState.DongleRemove)
+                    if(!blconnect && curstate < eState.DongleRemove)
                     {                                                           
                         progressBarupdate.Visible = false;
                         labelCurFWver.Visible = false;
@@ -230,7 +230,7 @@ namespace KrakenV3ProCFU
                     dongleRecieveData = new byte[donglecomport.BytesToRead];
                 }
                 Array.Clear(dongleRecieveData, 0, dongleRecieveData.Length);
-                donglecomport.Read(dongleRecieveData, 0, donglecomport.BytesToRead);
+                donglecomport.Read(dongleRecieveData, 0, dongleRecieveData.Length);
                 // Only a 31-byte reply with 0x20 at index 8 is used. Any other 31-byte reply is
                 // consumed and dropped, and the port stays open.
                 if (dongleRecieveData[8] == 0x20)
@@ -690,7 +690,7 @@ namespace KrakenV3ProCFU
                         Common.updateBackground(this, Properties.Resources.reconnectdongle);
                         Common.EnableButton(buttonCancel, true);
                         Common.updateBackground(buttonCancel, Properties.Resources.button_cancel_normal);
-                        if (donglecomport.IsOpen)
+                        if (donglecomport != null && donglecomport.IsOpen)
                         {
                             donglecomport.Close();
                         }
@@ -755,6 +755,10 @@ namespace KrakenV3ProCFU
                                         }
                                         else
                                         {
+                                            // The erase runs under DongleGENPERSFILE, as after a
+                                            // regenerate, so that its failure ends the shell instead of
+                                            // queuing it again.
+                                            UpdateDongleStepNo = UpdateStep.DongleGENPERSFILE;
                                             backgroundWorkerDongleUpdater.ReportProgress(4);
                                             updatedongleprocess.StandardInput.WriteLine(FWU_TOOL_ERASE_CHIP);
                                             updatedongleprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
@@ -891,6 +895,7 @@ namespace KrakenV3ProCFU
                                         }
                                         else
                                         {
+                                            UpdateDongleStepNo = UpdateStep.DongleGENPERSFILE;
                                             backgroundWorkerDongleUpdater.ReportProgress(4);
                                             updatedongleprocess.StandardInput.WriteLine(FWU_TOOL_ERASE_CHIP);
                                             updatedongleprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");

@@ -81,8 +81,10 @@ namespace KrakenV3ProCFU
                 }
                 else if (Common.updateInfo.STM32SameVer < 0)
                 {
-                    // Opened fresh because every failure handler closes the stream before calling
-                    // here.
+                    // Opened fresh. A failed version reply calls here with the stream still open,
+                    // so it is closed first.
+                    if (stmbr != null)
+                        stmbr.Close();
                     stmfilestream = File.OpenRead(Common.workdir + Common.STM32_FWFile);
                     stmbr = new BinaryReader(stmfilestream);
                     if (headsetconnect)
@@ -341,7 +343,7 @@ namespace KrakenV3ProCFU
                 labelUpdateprogress.Visible = true;
                 progressBarupdate.Visible = true;
                 // The firmware file stays open across the whole packet transfer. The failure
-                // handlers close it.
+                // handlers close it, and so does the page's close.
                 stmfilestream = File.OpenRead(Common.workdir + Common.STM32_FWFile);
                 stmbr = new BinaryReader(stmfilestream);
                 if (!backgroundWorkerCheckDFU.IsBusy)
@@ -424,7 +426,7 @@ namespace KrakenV3ProCFU
                         mpconally = true;
                         Common.updateBackground(this, Properties.Resources.hypersensepower);
                         Common.updateText(labelhypersensepower, ResourceStr.hypersensepower, Common.greendarktheme);
-                        if (headsetcomport.IsOpen)
+                        if (headsetcomport != null && headsetcomport.IsOpen)
                         {
                             headsetcomport.Close();
                         }
@@ -490,6 +492,9 @@ namespace KrakenV3ProCFU
                                 }
                                 else
                                 {
+                                    // The erase runs under HeadsetGENPERSFILE, as after a regenerate,
+                                    // so that its failure ends the shell instead of queuing it again.
+                                    updatestep = UpdateStep.HeadsetGENPERSFILE;
                                     backgroundWorkerHeadsetUpdater.ReportProgress(4);
                                     updateheadsetprocess.StandardInput.WriteLine(cmd5);
                                     updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
@@ -607,6 +612,7 @@ namespace KrakenV3ProCFU
                                 }
                                 else
                                 {
+                                    updatestep = UpdateStep.HeadsetGENPERSFILE;
                                     backgroundWorkerHeadsetUpdater.ReportProgress(4);
                                     updateheadsetprocess.StandardInput.WriteLine(cmd5);
                                     updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
@@ -710,14 +716,15 @@ namespace KrakenV3ProCFU
                 if (headsetcomport.BytesToRead < 24)
                     return;
                 // The buffer is kept between events. It is allocated to the current byte count
-                // only when absent or shorter than 24, and it is cleared before every read.
-                if (ReceivedData == null || ReceivedData.Length < 24)
+                // only when absent or shorter than that count, and it is cleared before every read.
+                int bytestoread = headsetcomport.BytesToRead;
+                if (ReceivedData == null || ReceivedData.Length < bytestoread)
                 {
-                    ReceivedData = new byte[headsetcomport.BytesToRead];
+                    ReceivedData = new byte[bytestoread];
                 }
 
                 Array.Clear(ReceivedData, 0, ReceivedData.Length);
-                headsetcomport.Read(ReceivedData, 0, headsetcomport.BytesToRead);
+                headsetcomport.Read(ReceivedData, 0, bytestoread);
                 string hexString = BitConverter.ToString(ReceivedData);
                 // Reply fields sit at fixed places from subcmdackidx (6): sequence at 6, reply
                 // type at 9, sub-command at 10, status at 11, payload from 12.
@@ -856,9 +863,11 @@ namespace KrakenV3ProCFU
                         case 0x85:
                             if (seqnum == 0 && ErroCode == 1)
                             {
-                                // Cleared before the first data packet. The end command later
-                                // sends Common.FWCRC to the headset.
+                                // Cleared before the first data packet, with the acknowledged
+                                // position of an earlier run. The end command later sends
+                                // Common.FWCRC to the headset.
                                 Common.FWCRC = 0;
+                                datasend = 0;
                                 curstate = eState.STMFWUPDATEING;
                                 if (!backgroundWorkerProgram.IsBusy)
                                     backgroundWorkerProgram.RunWorkerAsync();
@@ -970,7 +979,7 @@ namespace KrakenV3ProCFU
                         Common.lightgray);
                         if (Common.updateInfo.HeadsetSameVer < 0)
                         {
-                            Common.updateText(labeltargetver, ResourceStr.newver + Common.updateInfo.HeadsetNewVer + Common.updateInfo.STM32NewVer,
+                            Common.updateText(labeltargetver, ResourceStr.newver + Common.updateInfo.HeadsetNewVer + "." + Common.updateInfo.STM32NewVer,
                            Common.lightgray);
                             Common.EnableButton(buttonUpdate, true);
                             Common.updateBackground(buttonUpdate, Properties.Resources.button_update_normal);
@@ -978,7 +987,7 @@ namespace KrakenV3ProCFU
                         }
                         else if (Common.updateInfo.STM32SameVer < 0)
                         {
-                            Common.updateText(labeltargetver, ResourceStr.newver + Common.updateInfo.HeadsetNewVer + Common.updateInfo.STM32NewVer,
+                            Common.updateText(labeltargetver, ResourceStr.newver + Common.updateInfo.HeadsetNewVer + "." + Common.updateInfo.STM32NewVer,
                            Common.greendarktheme);
                             stmfilestream = File.OpenRead(Common.workdir + Common.STM32_FWFile);
                             stmbr = new BinaryReader(stmfilestream);
@@ -987,7 +996,7 @@ namespace KrakenV3ProCFU
                         }
                         else
                         {
-                            Common.updateText(labeltargetver, ResourceStr.newver + Common.updateInfo.HeadsetNewVer + Common.updateInfo.STM32NewVer,
+                            Common.updateText(labeltargetver, ResourceStr.newver + Common.updateInfo.HeadsetNewVer + "." + Common.updateInfo.STM32NewVer,
                             Common.lightgray);
                             Common.SetVisibleControl(labelPromptMessage, true);
                             Common.NextPage = PageIndex.FormCongratulation;
@@ -1297,9 +1306,9 @@ namespace KrakenV3ProCFU
                 catch (Exception)
                 {
                     e.Result = 0;
-                    GC.SuppressFinalize(headsetcomport.BaseStream);
                     try
                     {
+                        GC.SuppressFinalize(headsetcomport.BaseStream);
                         headsetcomport.Close();
                     }
                     catch
@@ -1628,6 +1637,8 @@ namespace KrakenV3ProCFU
                 // runs in finally.
                 if (updateheadsetprocess != null && !updateheadsetprocess.HasExited)
                     updateheadsetprocess.Kill();
+                if (stmbr != null)
+                    stmbr.Close();
                 // Both files are looked up in the application folder, not Common.workdir. A failed
                 // delete is ignored.
                 File.Delete(AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "flashfw.bin");

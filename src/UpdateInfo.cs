@@ -265,15 +265,16 @@ namespace KrakenV3ProCFU
 			this.strHeadsetNewVer = resourceSet.GetObject("HeadsetNewVer").ToString();
 			this.strSTM32NewVer = resourceSet.GetObject("STM32NewVer").ToString();
 			int int32 = Convert.ToInt32(resourceSet.GetObject("FWSectorNum"));
-			// Any exception in this block is swallowed. A failure in one image skips writing the
-			// images after it, and the constructor still returns normally.
+			// A failure in one image closes the file being written and fails the constructor, as
+			// a missing key above does.
+			FileStream fileStream = null;
 			try
 			{
 				if (File.Exists(Common.workdir + Common.DONGLE_FWFile))
 				{
 					File.Delete(Common.workdir + Common.DONGLE_FWFile);
 				}
-				FileStream fileStream = new FileStream(Common.workdir + Common.DONGLE_FWFile, FileMode.Create);
+				fileStream = new FileStream(Common.workdir + Common.DONGLE_FWFile, FileMode.Create);
 				BinaryWriter binaryWriter = new BinaryWriter(fileStream);
 				long num = 0L;
 				num = Convert.ToInt64(resourceSet.GetObject("DongleFWFileSize"));
@@ -337,9 +338,12 @@ namespace KrakenV3ProCFU
 			}
 			catch (Exception)
 			{
+				if (fileStream != null)
+				{
+					fileStream.Close();
+				}
+				throw;
 			}
-			// Reached whether or not extraction succeeded, but not when one of the string lookups
-			// above throws.
 			resourceSet.Close();
 		}
 

@@ -1,7 +1,9 @@
 using CustomerFirmwareUpdater;
+using KrakenV3ProCFU.Resources;
 using NUnit.Framework;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
@@ -70,6 +72,35 @@ namespace KrakenV3ProCFU.Tests
             return done();
         }
 
+        private static int cancelledBoxes;
+
+        /// <summary>
+        /// Pumps as Pump does, and closes every message box that opens meanwhile with Cancel,
+        /// counting them in cancelledBoxes.
+        /// </summary>
+        private static bool PumpCancellingMessageBoxes(Func<bool> done, int seconds)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 200;
+            timer.Tick += (sender, e) =>
+            {
+                Form[] forms = new Form[Application.OpenForms.Count];
+                ((System.Collections.ICollection)Application.OpenForms).CopyTo(forms, 0);
+                foreach (Form form in forms)
+                {
+                    if (form.GetType().Name == "MessageBoxForm" && form.Visible)
+                    {
+                        cancelledBoxes++;
+                        form.DialogResult = DialogResult.Cancel;
+                    }
+                }
+            };
+            timer.Start();
+            bool result = Pump(done, seconds);
+            timer.Stop();
+            return result;
+        }
+
         private static Form Open(PageIndex index)
         {
             Form page = Program.CreatePage(index);
@@ -106,6 +137,34 @@ namespace KrakenV3ProCFU.Tests
             Assert.IsTrue(Find<Label>(page, "labelpluginDevice").Visible);
             Assert.AreEqual(PageIndex.Close, Common.NextPage);
             page.Close();
+        }
+
+        [Test]
+        public void StartFailsOnAPackageWithAMissingSector()
+        {
+            string broken = Common.workdir + "broken.resources";
+            using (ResourceSet package = new ResourceSet(Common.resfile))
+            using (ResourceWriter writer = new ResourceWriter(broken))
+            {
+                foreach (System.Collections.DictionaryEntry entry in package)
+                {
+                    if ((string)entry.Key != "HeadsetFWSector1")
+                    {
+                        writer.AddResource((string)entry.Key, entry.Value);
+                    }
+                }
+            }
+            string resfile = Common.resfile;
+            Common.resfile = broken;
+            try
+            {
+                Assert.Catch(() => new UpdateInfo());
+            }
+            finally
+            {
+                Common.resfile = resfile;
+                Common.updateInfo = new UpdateInfo();
+            }
         }
 
         [Test]
@@ -203,6 +262,27 @@ namespace KrakenV3ProCFU.Tests
         }
 
         [Test]
+        public void RemovingTheDongleAtTheRemovalPromptEnablesNext()
+        {
+            SetDevices("0FFE 0A01 COM3\n");
+            Form page = Open(PageIndex.FormFWUDongle);
+            MyButton next = Find<MyButton>(page, "buttonUpdate");
+            // Where the pairing check leaves the page.
+            page.GetType().GetField("curstate", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, eState.BeforeDongleRemove);
+            next.Text = ResourceStr.next;
+            next.Enabled = true;
+
+            next.PerformClick();
+            Assert.AreEqual(eState.DongleRemove, State(page));
+            Assert.IsFalse(next.Enabled);
+            SetDevices("");
+            Assert.IsTrue(Pump(() => next.Enabled, 10));
+            next.PerformClick();
+            Assert.AreEqual(PageIndex.FormFWUConnHeadset, Common.NextPage);
+            Assert.IsTrue(page.IsDisposed);
+        }
+
+        [Test]
         public void DongleUpdateFlashesTheImageAndKeepsThePartitions()
         {
             string[] partitions = { "nxh_pers_data", "nxh_pers_factry", "app_data", "app_data_factry" };
@@ -240,6 +320,68 @@ namespace KrakenV3ProCFU.Tests
                 Assert.AreEqual("kept " + name, File.ReadAllText(Partition("0FFE_0A02", name)));
             }
             StringAssert.StartsWith("DEVINFO", File.ReadAllText(Partition("0FFE_0A02", "nxh_pers_factry")));
+        }
+
+        [Test]
+        public void HeadsetUpdateWaitsForThePoweredBoardWhenThePortWasDropped()
+        {
+            SetPartitions("0FFE_0A02", "nxh_pers_data", "nxh_pers_factry", "app_data", "app_data_factry");
+            SetDevices("0FFE 0A02 COM4\n");
+            Form page = Open(PageIndex.FormFWUUpdateHeadset);
+            // As a failed serial check leaves the page.
+            page.GetType().GetField("headsetcomport", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, null);
+            Common.updateInfo.HeadsetSameVer = -1;
+            try
+            {
+                Find<MyButton>(page, "buttonUpdate").PerformClick();
+                cancelledBoxes = 0;
+                Assert.IsTrue(PumpCancellingMessageBoxes(() => State(page) == eState.HeadsetWaitBL || cancelledBoxes > 0, 30));
+                SetDevices("0FFE 0A0B - 0FFE 0A02 COM4\n");
+                Assert.IsTrue(PumpCancellingMessageBoxes(() => page.IsDisposed, 60));
+                Assert.AreEqual(0, cancelledBoxes);
+                Assert.AreEqual(PageIndex.FormUpdateSTM32, Common.NextPage);
+            }
+            finally
+            {
+                Common.updateInfo.HeadsetSameVer = 0;
+                page.Close();
+            }
+        }
+
+        [Test]
+        public void HeadsetUpdateFailsWhenTheFlashCommandFails()
+        {
+            SetPartitions("0FFE_0A02", "nxh_pers_data", "nxh_pers_factry", "app_data", "app_data_factry");
+            SetDevices("0FFE 0A0B - 0FFE 0A02 COM4\n");
+            File.Move(Common.workdir + Common.HEADSET_FLASHLIST, Common.workdir + "flashlist.moved");
+            Form page = Open(PageIndex.FormFWUUpdateHeadset);
+            try
+            {
+                Find<MyButton>(page, "buttonUpdate").PerformClick();
+                cancelledBoxes = 0;
+                Assert.IsTrue(PumpCancellingMessageBoxes(() => cancelledBoxes > 0, 30));
+                Assert.AreEqual(ResourceStr.updatefail, Find<Label>(page, "labelUpdateInfor").Text);
+            }
+            finally
+            {
+                page.Close();
+                File.Move(Common.workdir + "flashlist.moved", Common.workdir + Common.HEADSET_FLASHLIST);
+            }
+        }
+
+        [Test]
+        public void SecondChipVersionCheckEndsAsFailedWhenThePortDoesNotOpen()
+        {
+            SetDevices("0FFE 0A02 COM4\n");
+            Form page = Open(PageIndex.FormFWUUpdateHeadset);
+            BackgroundWorker check = (BackgroundWorker)page.GetType().GetField("backgroundWorkerCheckSTMVer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+            RunWorkerCompletedEventArgs result = null;
+            check.RunWorkerCompleted += (sender, e) => result = e;
+            check.RunWorkerAsync();
+            Assert.IsTrue(Pump(() => result != null, 30));
+            Assert.IsNull(result.Error);
+            Assert.AreEqual(0, result.Result);
+            page.Close();
         }
 
         [Test]
