@@ -264,7 +264,6 @@ namespace KrakenV3ProCFU
 			this.strHeadsetPID = resourceSet.GetObject("HeadsetPID").ToString();
 			this.strHeadsetNewVer = resourceSet.GetObject("HeadsetNewVer").ToString();
 			this.strSTM32NewVer = resourceSet.GetObject("STM32NewVer").ToString();
-			int int32 = Convert.ToInt32(resourceSet.GetObject("FWSectorNum"));
 			// A failure in one image closes the file being written and fails the constructor, as
 			// a missing key above does.
 			FileStream fileStream = null;
@@ -276,22 +275,19 @@ namespace KrakenV3ProCFU
 				}
 				fileStream = new FileStream(Common.workdir + Common.DONGLE_FWFile, FileMode.Create);
 				BinaryWriter binaryWriter = new BinaryWriter(fileStream);
-				long num = 0L;
-				num = Convert.ToInt64(resourceSet.GetObject("DongleFWFileSize"));
-				long num2 = 0L;
-				int num3 = 0;
-				int num4 = 0;
+				long filesize = Convert.ToInt64(resourceSet.GetObject("DongleFWFileSize"));
+				long written = 0L;
+				int sector = 0;
 				// Sectors are read as DongleFWSector0, DongleFWSector1 and so on until the bytes
 				// written reach DongleFWFileSize. Whole sectors are written, so with a size of
 				// 10000 and 4096-byte sectors, sectors 0 to 2 give a 12288-byte file.
-				while (num2 < num)
+				while (written < filesize)
 				{
 					// A missing sector key gives a null array, and reading its Length throws,
 					// which ends extraction.
-					byte[] array = (byte[])resourceSet.GetObject("DongleFWSector" + num3++);
-					num2 += array.Length;
-					binaryWriter.Write(array);
-					num4++;
+					byte[] sectordata = (byte[])resourceSet.GetObject("DongleFWSector" + sector++);
+					written += sectordata.Length;
+					binaryWriter.Write(sectordata);
 				}
 				fileStream.Close();
 				binaryWriter.Close();
@@ -301,17 +297,14 @@ namespace KrakenV3ProCFU
 				}
 				fileStream = new FileStream(Common.workdir + Common.HEADSET_FWFile, FileMode.Create);
 				binaryWriter = new BinaryWriter(fileStream);
-				num = 0L;
-				num = Convert.ToInt64(resourceSet.GetObject("HeadsetFWFileSize"));
-				num2 = 0L;
-				num3 = 0;
-				int num5 = 0;
-				while (num2 < num)
+				filesize = Convert.ToInt64(resourceSet.GetObject("HeadsetFWFileSize"));
+				written = 0L;
+				sector = 0;
+				while (written < filesize)
 				{
-					byte[] array = (byte[])resourceSet.GetObject("HeadsetFWSector" + num3++);
-					num2 += array.Length;
-					binaryWriter.Write(array);
-					num5++;
+					byte[] sectordata = (byte[])resourceSet.GetObject("HeadsetFWSector" + sector++);
+					written += sectordata.Length;
+					binaryWriter.Write(sectordata);
 				}
 				fileStream.Close();
 				binaryWriter.Close();
@@ -321,17 +314,14 @@ namespace KrakenV3ProCFU
 				}
 				fileStream = new FileStream(Common.workdir + Common.STM32_FWFile, FileMode.Create);
 				binaryWriter = new BinaryWriter(fileStream);
-				num = 0L;
-				num = Convert.ToInt64(resourceSet.GetObject("STM32FWFileSize"));
-				num2 = 0L;
-				num3 = 0;
-				int num6 = 0;
-				while (num2 < num)
+				filesize = Convert.ToInt64(resourceSet.GetObject("STM32FWFileSize"));
+				written = 0L;
+				sector = 0;
+				while (written < filesize)
 				{
-					byte[] array = (byte[])resourceSet.GetObject("STM32FWSector" + num3++);
-					num2 += array.Length;
-					binaryWriter.Write(array);
-					num6++;
+					byte[] sectordata = (byte[])resourceSet.GetObject("STM32FWSector" + sector++);
+					written += sectordata.Length;
+					binaryWriter.Write(sectordata);
 				}
 				fileStream.Close();
 				binaryWriter.Close();
