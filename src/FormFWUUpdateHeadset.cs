@@ -375,32 +375,32 @@ namespace KrakenV3ProCFU
             updateheadsetprocess.Start();
 
             UpdateStep updatestep = UpdateStep.Start;
-            string cmd1 = "flashtool.exe --dev kl --connection usb --dump-to-file "
+            string FWU_DUMP_PERSIST_DATA_FILE = "flashtool.exe --dev kl --connection usb --dump-to-file "
             + Common.HEADSET_PERSIST_BIN_FILE + " --partition nxh_pers_data";
-            string cmd2 = "flashtool.exe --dev kl --connection usb --dump-to-file "
+            string FWU_DUMP_PERSIST_FACT_FILE = "flashtool.exe --dev kl --connection usb --dump-to-file "
             + Common.HEADSET_FACT_PERSIST_BIN_FILE + " --partition nxh_pers_factry";
-            string cmd3 = "flashtool.exe --dev kl --connection usb --dump-to-file "
+            string FWU_DUMP_APP_DATA_FACT_FILE = "flashtool.exe --dev kl --connection usb --dump-to-file "
             + Common.HEADSET_APP_DATA_FACT_BIN_FILE + " --partition app_data_factry";
-            string cmd4 = "flashtool.exe --dev kl --connection usb --dump-to-file "
+            string FWU_DUMP_APP_DATA_FILE = "flashtool.exe --dev kl --connection usb --dump-to-file "
             + Common.HEADSET_APP_DATA_BIN_FILE + " --partition app_data";
-            string cmd5 = "flashtool.exe --dev kl --connection usb --erase-chip --flash-list  "
+            string FWU_TOOL_ERASE_CHIP = "flashtool.exe --dev kl --connection usb --erase-chip --flash-list  "
             + Common.HEADSET_FLASHLIST + " --layout " + Common.HEADSET_LAYOUT + " -v";
 
-            string cmd7 = "flashtool.exe --dev kl --connection usb --restore-from-file "
+            string FWU_TOOL_RESTORE_PERSIST_FILE = "flashtool.exe --dev kl --connection usb --restore-from-file "
             + Common.HEADSET_PERSIST_BIN_FILE + " --partition nxh_pers_data";
-            string cmd8 = "flashtool.exe --dev kl --connection usb --restore-from-file "
+            string FWU_TOOL_RESTORE_PERSIST_FACT_FILE = "flashtool.exe --dev kl --connection usb --restore-from-file "
             + Common.HEADSET_FACT_PERSIST_BIN_FILE + " --partition nxh_pers_factry";
-            string cmd9 = "flashtool.exe --dev kl --connection usb --restore-from-file "
+            string FWU_TOOL_RESTORE_APP_DATA_FACT_FILE = "flashtool.exe --dev kl --connection usb --restore-from-file "
             + Common.HEADSET_APP_DATA_FACT_BIN_FILE + " --partition app_data_factry";
-            string cmd10 = "flashtool.exe --dev kl --connection usb --restore-from-file "
+            string FWU_TOOL_RESTORE_APP_DATA_FILE = "flashtool.exe --dev kl --connection usb --restore-from-file "
             + Common.HEADSET_APP_DATA_BIN_FILE + " --partition app_data";
-            string cmd11 = "flashtool.exe --dev kl --connection usb --reset";
-            string cmd12 = "persist_datagen.exe  --generate-devinfo " + Common.HEADSET_FACT_PERSIST_BIN_FILE;
+            string FWU_TOOL_RESET_CHIP = "flashtool.exe --dev kl --connection usb --reset";
+            string FWU_GEN_PERSIST_FILE = "persist_datagen.exe  --generate-devinfo " + Common.HEADSET_FACT_PERSIST_BIN_FILE;
 
             bool ending = true;
             bool mpconally = false;
 
-            updateheadsetprocess.StandardInput.WriteLine(cmd1);
+            updateheadsetprocess.StandardInput.WriteLine(FWU_DUMP_PERSIST_DATA_FILE);
             // Each tool command is followed by this echo so its exit code shows up on stdout as
             // "errorlevel=N". That line is the only signal the loop uses to know a command
             // finished and to send the next one.
@@ -450,21 +450,21 @@ namespace KrakenV3ProCFU
                             if (updatestep == UpdateStep.HeadsetDumpPersFile && File.Exists(Common.workdir + Common.HEADSET_PERSIST_BIN_FILE))
                             {
                                 backgroundWorkerHeadsetUpdater.ReportProgress(1);
-                                updateheadsetprocess.StandardInput.WriteLine(cmd2);
+                                updateheadsetprocess.StandardInput.WriteLine(FWU_DUMP_PERSIST_FACT_FILE);
                                 updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 updatestep = UpdateStep.HeadsetDumpPersFac;
                             }
                             else if (updatestep == UpdateStep.HeadsetDumpPersFac && File.Exists(Common.workdir + Common.HEADSET_FACT_PERSIST_BIN_FILE))
                             {
                                 backgroundWorkerHeadsetUpdater.ReportProgress(2);
-                                updateheadsetprocess.StandardInput.WriteLine(cmd3);
+                                updateheadsetprocess.StandardInput.WriteLine(FWU_DUMP_APP_DATA_FACT_FILE);
                                 updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 updatestep = UpdateStep.HeadsetDumpAppDataFac;
                             }
                             else if (updatestep == UpdateStep.HeadsetDumpAppDataFac && File.Exists(Common.workdir + Common.HEADSET_APP_DATA_FACT_BIN_FILE))
                             {
                                 backgroundWorkerHeadsetUpdater.ReportProgress(3);
-                                updateheadsetprocess.StandardInput.WriteLine(cmd4);
+                                updateheadsetprocess.StandardInput.WriteLine(FWU_DUMP_APP_DATA_FILE);
                                 updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 updatestep = UpdateStep.HeadsetDumpAppData;
                             }
@@ -480,14 +480,14 @@ namespace KrakenV3ProCFU
                                     !File.Exists(Common.workdir + Common.HEADSET_FACT_PERSIST_BIN_FILE))
                                 {
                                     updatestep = UpdateStep.HeadsetGENPERSFILE;
-                                    updateheadsetprocess.StandardInput.WriteLine(cmd12);
+                                    updateheadsetprocess.StandardInput.WriteLine(FWU_GEN_PERSIST_FILE);
                                     updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 }
                                 else if (Common.headsetgenstart)
                                 {
                                     updatestep = UpdateStep.HeadsetGENPERSFILE;
                                     ending = false;
-                                    updateheadsetprocess.StandardInput.WriteLine(cmd12);
+                                    updateheadsetprocess.StandardInput.WriteLine(FWU_GEN_PERSIST_FILE);
                                     updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 }
                                 else
@@ -496,7 +496,7 @@ namespace KrakenV3ProCFU
                                     // so that its failure ends the shell instead of queuing it again.
                                     updatestep = UpdateStep.HeadsetGENPERSFILE;
                                     backgroundWorkerHeadsetUpdater.ReportProgress(4);
-                                    updateheadsetprocess.StandardInput.WriteLine(cmd5);
+                                    updateheadsetprocess.StandardInput.WriteLine(FWU_TOOL_ERASE_CHIP);
                                     updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 }
                             }
@@ -506,7 +506,7 @@ namespace KrakenV3ProCFU
                                 // then factory app data, then reset. Each backup file is deleted
                                 // only after the next restore has been queued.
                                 Common.checkdumfile(false, true);
-                                updateheadsetprocess.StandardInput.WriteLine(cmd8);
+                                updateheadsetprocess.StandardInput.WriteLine(FWU_TOOL_RESTORE_PERSIST_FACT_FILE);
                                 updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 updatestep = UpdateStep.HeadsetRestorePersFac;
                             }
@@ -515,7 +515,7 @@ namespace KrakenV3ProCFU
                                 File.Delete(Common.workdir + Common.HEADSET_FACT_PERSIST_BIN_FILE);
                                 if (ending)
                                 {
-                                    updateheadsetprocess.StandardInput.WriteLine(cmd7);
+                                    updateheadsetprocess.StandardInput.WriteLine(FWU_TOOL_RESTORE_PERSIST_FILE);
                                     updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                     updatestep = UpdateStep.HeadsetRestorePers;
                                 }
@@ -525,14 +525,14 @@ namespace KrakenV3ProCFU
                                     // headset's reappearance then starts backgroundWorkercheckver,
                                     // and RunWorkerCompleted treats the run as a success.
                                     curstate = eState.HeasetRESET;
-                                    updateheadsetprocess.StandardInput.WriteLine(cmd11);
+                                    updateheadsetprocess.StandardInput.WriteLine(FWU_TOOL_RESET_CHIP);
                                     updateheadsetprocess.StandardInput.WriteLine("exit");
                                 }
                             }
                             else if (updatestep == UpdateStep.HeadsetRestorePers)
                             {
                                 File.Delete(Common.workdir + Common.HEADSET_PERSIST_BIN_FILE);
-                                updateheadsetprocess.StandardInput.WriteLine(cmd10);
+                                updateheadsetprocess.StandardInput.WriteLine(FWU_TOOL_RESTORE_APP_DATA_FILE);
                                 updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 updatestep = UpdateStep.HeadsetRestoreAppData;
                             }
@@ -540,7 +540,7 @@ namespace KrakenV3ProCFU
                             {
                                 File.Delete(Common.workdir + Common.HEADSET_APP_DATA_BIN_FILE);
 
-                                updateheadsetprocess.StandardInput.WriteLine(cmd9);
+                                updateheadsetprocess.StandardInput.WriteLine(FWU_TOOL_RESTORE_APP_DATA_FACT_FILE);
                                 updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 updatestep = UpdateStep.HeadsetRestoreAppDataFac;
                             }
@@ -548,7 +548,7 @@ namespace KrakenV3ProCFU
                             {
                                 File.Delete(Common.workdir + Common.HEADSET_APP_DATA_FACT_BIN_FILE);
                                 curstate = eState.HeasetRESET;
-                                updateheadsetprocess.StandardInput.WriteLine(cmd11);
+                                updateheadsetprocess.StandardInput.WriteLine(FWU_TOOL_RESET_CHIP);
                                 updateheadsetprocess.StandardInput.WriteLine("exit");
                             }
                             if (curstate == eState.HeasetRESET)
@@ -572,21 +572,21 @@ namespace KrakenV3ProCFU
                             if (updatestep == UpdateStep.HeadsetDumpPersFile)
                             {
                                 backgroundWorkerHeadsetUpdater.ReportProgress(1);
-                                updateheadsetprocess.StandardInput.WriteLine(cmd2);
+                                updateheadsetprocess.StandardInput.WriteLine(FWU_DUMP_PERSIST_FACT_FILE);
                                 updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 updatestep = UpdateStep.HeadsetDumpPersFac;
                             }
                             else if (updatestep == UpdateStep.HeadsetDumpPersFac)
                             {
                                 backgroundWorkerHeadsetUpdater.ReportProgress(2);
-                                updateheadsetprocess.StandardInput.WriteLine(cmd3);
+                                updateheadsetprocess.StandardInput.WriteLine(FWU_DUMP_APP_DATA_FACT_FILE);
                                 updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 updatestep = UpdateStep.HeadsetDumpAppDataFac;
                             }
                             else if (updatestep == UpdateStep.HeadsetDumpAppDataFac)
                             {
                                 backgroundWorkerHeadsetUpdater.ReportProgress(3);
-                                updateheadsetprocess.StandardInput.WriteLine(cmd4);
+                                updateheadsetprocess.StandardInput.WriteLine(FWU_DUMP_APP_DATA_FILE);
                                 updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 updatestep = UpdateStep.HeadsetDumpAppData;
                             }
@@ -600,21 +600,21 @@ namespace KrakenV3ProCFU
                                    !File.Exists(Common.workdir + Common.HEADSET_FACT_PERSIST_BIN_FILE))
                                 {
                                     updatestep = UpdateStep.HeadsetGENPERSFILE;
-                                    updateheadsetprocess.StandardInput.WriteLine(cmd12);
+                                    updateheadsetprocess.StandardInput.WriteLine(FWU_GEN_PERSIST_FILE);
                                     updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 }
                                 else if (Common.headsetgenstart)
                                 {
                                     updatestep = UpdateStep.HeadsetGENPERSFILE;
                                     ending = false;
-                                    updateheadsetprocess.StandardInput.WriteLine(cmd12);
+                                    updateheadsetprocess.StandardInput.WriteLine(FWU_GEN_PERSIST_FILE);
                                     updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 }
                                 else
                                 {
                                     updatestep = UpdateStep.HeadsetGENPERSFILE;
                                     backgroundWorkerHeadsetUpdater.ReportProgress(4);
-                                    updateheadsetprocess.StandardInput.WriteLine(cmd5);
+                                    updateheadsetprocess.StandardInput.WriteLine(FWU_TOOL_ERASE_CHIP);
                                     updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 }
                             }
@@ -626,7 +626,7 @@ namespace KrakenV3ProCFU
                     }
                     else if (updatestep == UpdateStep.HeadsetGENPERSFILE && strLine.Contains("NVM written to"))
                     {
-                        updateheadsetprocess.StandardInput.WriteLine(cmd5);
+                        updateheadsetprocess.StandardInput.WriteLine(FWU_TOOL_ERASE_CHIP);
                         updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                     }
                     else if (strLine.Contains("+++ flashing FW ..."))
