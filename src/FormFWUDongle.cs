@@ -653,8 +653,8 @@ namespace KrakenV3ProCFU
             string FWU_TOOL_RESTORE_APP_DATA_FILE = "flashtool.exe --dev kl --connection usb --restore-from-file " + Common.DONGLE_APP_DATA_BIN_FILE + " --partition app_data";
             string FWU_TOOL_RESET_CHIP = "flashtool.exe --dev kl --connection usb --reset";
             string FWU_GEN_PERSIST_FILE = "persist_datagen.exe  --generate-devinfo " + Common.DONGLE_FACT_PERSIST_BIN_FILE;
-            bool mixcompletelog = true;
-            bool getpersistfilefail = false;
+            bool restoreall = true;
+            bool powerprompted = false;
             updatedongleprocess.StandardInput.WriteLine(FWU_DUMP_PERSIST_DATA_FILE);            
             updatedongleprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
             UpdateDongleStepNo = UpdateStep.DongleDumpPersFile;            
@@ -673,10 +673,10 @@ namespace KrakenV3ProCFU
                 {
                     Console.WriteLine(line);                   
                     // This exact progress line means the flash tool is waiting for the board. It
-                    // is handled only once per run (getpersistfilefail). It switches to
+                    // is handled only once per run (powerprompted). It switches to
                     // DongleWaitBL, shows the reconnect prompt and closes the COM port while the
                     // tool keeps waiting.
-                    if (!getpersistfilefail && line == "[##---------------------------------------------------------] Connect and power the board")
+                    if (!powerprompted && line == "[##---------------------------------------------------------] Connect and power the board")
                     {
                         curstate = eState.DongleWaitBL;
                         Common.SetVisibleControl(labelPromptMessage, false);
@@ -684,7 +684,7 @@ namespace KrakenV3ProCFU
                         Common.SetVisibleControl(labelUpdateInfor, false);
                         Common.SetVisibleControl(labelUpdateprogress, false);
                         Common.SetVisibleControl(labelupdaterstatus, false);
-                        getpersistfilefail = true;
+                        powerprompted = true;
                         Common.SetVisibleControl(labelreconnectdongle2pc, true);
                         Common.updateText(labelreconnectdongle2pc, ResourceStr.reconnectdongletopc, Common.greendarktheme);
                         Common.updateBackground(this, Properties.Resources.reconnectdongle);
@@ -777,10 +777,10 @@ namespace KrakenV3ProCFU
                                     // A backup file is deleted only after its restore command
                                     // returned 0. A failed restore leaves the file on disk.
                                     File.Delete(Common.workdir + Common.DONGLE_FACT_PERSIST_BIN_FILE);
-                                    // mixcompletelog is set true above and is not changed in this
+                                    // restoreall is set true above and is not changed in this
                                     // method, so after the factory persist partition the restore
                                     // always continues with nxh_pers_data.
-                                    if (!mixcompletelog)
+                                    if (!restoreall)
                                     {
                                         curstate = eState.DongleRESET;
                                         updatedongleprocess.StandardInput.WriteLine(FWU_TOOL_RESET_CHIP);

@@ -397,8 +397,8 @@ namespace KrakenV3ProCFU
             string FWU_TOOL_RESET_CHIP = "flashtool.exe --dev kl --connection usb --reset";
             string FWU_GEN_PERSIST_FILE = "persist_datagen.exe  --generate-devinfo " + Common.HEADSET_FACT_PERSIST_BIN_FILE;
 
-            bool ending = true;
-            bool mpconally = false;
+            bool restoreall = true;
+            bool powerprompted = false;
 
             updateheadsetprocess.StandardInput.WriteLine(FWU_DUMP_PERSIST_DATA_FILE);
             // Each tool command is followed by this echo so its exit code shows up on stdout as
@@ -421,9 +421,9 @@ namespace KrakenV3ProCFU
                     // prompt means the headset must be powered by hand. The COM port is closed,
                     // and curstate is set to HeadsetWaitBL so the bootloader arrival does not
                     // re-enable the Update button.
-                    if (!mpconally && strLine == "[##---------------------------------------------------------] Connect and power the board")
+                    if (!powerprompted && strLine == "[##---------------------------------------------------------] Connect and power the board")
                     {
-                        mpconally = true;
+                        powerprompted = true;
                         Common.updateBackground(this, Properties.Resources.hypersensepower);
                         Common.updateText(labelhypersensepower, ResourceStr.hypersensepower, Common.greendarktheme);
                         if (headsetcomport != null && headsetcomport.IsOpen)
@@ -486,7 +486,7 @@ namespace KrakenV3ProCFU
                                 else if (Common.headsetgenstart)
                                 {
                                     updatestep = UpdateStep.HeadsetGENPERSFILE;
-                                    ending = false;
+                                    restoreall = false;
                                     updateheadsetprocess.StandardInput.WriteLine(FWU_GEN_PERSIST_FILE);
                                     updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 }
@@ -513,7 +513,7 @@ namespace KrakenV3ProCFU
                             else if (updatestep == UpdateStep.HeadsetRestorePersFac)
                             {
                                 File.Delete(Common.workdir + Common.HEADSET_FACT_PERSIST_BIN_FILE);
-                                if (ending)
+                                if (restoreall)
                                 {
                                     updateheadsetprocess.StandardInput.WriteLine(FWU_TOOL_RESTORE_PERSIST_FILE);
                                     updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
@@ -606,7 +606,7 @@ namespace KrakenV3ProCFU
                                 else if (Common.headsetgenstart)
                                 {
                                     updatestep = UpdateStep.HeadsetGENPERSFILE;
-                                    ending = false;
+                                    restoreall = false;
                                     updateheadsetprocess.StandardInput.WriteLine(FWU_GEN_PERSIST_FILE);
                                     updateheadsetprocess.StandardInput.WriteLine("echo errorlevel=%errorlevel%");
                                 }
