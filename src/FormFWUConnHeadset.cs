@@ -27,8 +27,8 @@ namespace KrakenV3ProCFU
         private bool cannotpoweron = false;
         
         /// <summary>
-        /// Offset of the sub-command byte in a reply. The command and status bytes are read
-        /// relative to it.
+        /// Base index of the reply fields in ReceivedData. The sequence, type, sub-command, status
+        /// and payload are read at fixed distances from it.
         /// </summary>
         private int subcmdackidx = 6;
         /// <summary>
@@ -409,21 +409,21 @@ namespace KrakenV3ProCFU
                 String GUIRecvData = BitConverter.ToString(ReceivedData);
                 String tempstrGetStr = "";
 
-                // With subcmdackidx = 6 the fields sit at bytes 6 (sub), 9 (cmd), 10 (status low)
-                // and 11 (status high). Replies shorter than 12 bytes never get here because of
-                // the 24-byte check.
-                byte subx = ReceivedData[subcmdackidx];
-                byte cmd = ReceivedData[subcmdackidx + 3];
-                byte statusl = ReceivedData[subcmdackidx + 4];
-                byte statush = ReceivedData[subcmdackidx + 5];
+                // With subcmdackidx = 6 the fields sit at bytes 6 (sequence), 9 (reply type), 10
+                // (sub-command) and 11 (status). Replies shorter than 12 bytes never get here
+                // because of the 24-byte check.
+                byte seqnum = ReceivedData[subcmdackidx];
+                byte replytype = ReceivedData[subcmdackidx + 3];
+                byte subcommand = ReceivedData[subcmdackidx + 4];
+                byte status = ReceivedData[subcmdackidx + 5];
 
 
-                if (cmd == 0x20 )
+                if (replytype == 0x20 )
                 {
                     Common.SetVisibleControl(linkLabelcannotpoweron, false);
 
                     //Hyperesense FW
-                    tempstrGetStr = String.Format("{0}.{1:d2}.{2:d2}", ReceivedData[10], ReceivedData[11], ReceivedData[12]);
+                    tempstrGetStr = String.Format("{0}.{1:d2}.{2:d2}", ReceivedData[subcmdackidx + 4], ReceivedData[subcmdackidx + 5], ReceivedData[subcmdackidx + 6]);
 
                     Common.SetVisibleControl(labelCurFWver, true);
                     Common.SetVisibleControl(labeltargetver, true);
@@ -486,9 +486,9 @@ namespace KrakenV3ProCFU
                     }
                 }
 
-                if (cmd == 0x40 && statusl == 0x81)
+                if (replytype == 0x40 && subcommand == 0x81)
                 {
-                    if (subx == 0x00 && statush == 0x01)
+                    if (seqnum == 0x00 && status == 0x01)
                     {
                         // The STM32 version is read from bytes 12..14 with no separators. Example:
                         // 1, 5, 3 gives "1053", which is then compared as text against

@@ -729,17 +729,17 @@ namespace KrakenV3ProCFU
                 // Reply fields sit at fixed places from subcmdackidx (6): sequence at 6, reply
                 // type at 9, sub-command at 10, status at 11, payload from 12.
                 byte seqnum = ReceivedData[subcmdackidx];
-                byte cmdackcli = ReceivedData[subcmdackidx + 3];
-                byte cmmandidsub = ReceivedData[subcmdackidx + 4];
-                byte ErroCode = ReceivedData[subcmdackidx + 5];
+                byte replytype = ReceivedData[subcmdackidx + 3];
+                byte subcommand = ReceivedData[subcmdackidx + 4];
+                byte status = ReceivedData[subcmdackidx + 5];
 
-                if (cmdackcli == 0x40)
+                if (replytype == 0x40)
                 {
-                    switch (cmmandidsub)
+                    switch (subcommand)
                     {
                         //--Read STM version
                         case 0x81:
-                            if (seqnum == 0 && ErroCode == 1)
+                            if (seqnum == 0 && status == 1)
                             {
                                 // Builds the version from payload bytes as first, two-digit
                                 // middle, last. Bytes 1, 5, 3 give "1053". string.Compare on these
@@ -829,7 +829,7 @@ namespace KrakenV3ProCFU
                             }
                             break;
                         case 0x83:
-                            if (seqnum == 0 && ErroCode == 1)
+                            if (seqnum == 0 && status == 1)
                             {
                                 Thread.Sleep(100);
                                 if (!backgroundWorkerCheckDFU.IsBusy)
@@ -841,7 +841,7 @@ namespace KrakenV3ProCFU
                             }
                             break;
                         case 0x84:
-                            if (seqnum == 0 && ErroCode == 1)
+                            if (seqnum == 0 && status == 1)
                             {
                                 if (ReceivedData[subcmdackidx + 6] == 0x01)
                                 {
@@ -861,7 +861,7 @@ namespace KrakenV3ProCFU
                                 break;
                             }
                         case 0x85:
-                            if (seqnum == 0 && ErroCode == 1)
+                            if (seqnum == 0 && status == 1)
                             {
                                 // Cleared before the first data packet, with the acknowledged
                                 // position of an earlier run. The end command later sends
@@ -878,7 +878,7 @@ namespace KrakenV3ProCFU
                             }
                             break;
                         case 0x86:
-                            if (seqnum == 0 && ErroCode == 1)
+                            if (seqnum == 0 && status == 1)
                             {
                                 byte retoffset = ReceivedData[subcmdackidx + 6];
 
@@ -916,7 +916,7 @@ namespace KrakenV3ProCFU
                             }
                             break;
                         case 0x87:
-                            if (seqnum == 0 && ErroCode == 1)
+                            if (seqnum == 0 && status == 1)
                             {
                                 // The headset's CRC result decides success. The 500 ms pause comes
                                 // before re-reading the version.
@@ -953,7 +953,7 @@ namespace KrakenV3ProCFU
                             break;
                     }
                 }
-                else if (cmdackcli == 0x20)
+                else if (replytype == 0x20)
                 {
                     // The headset version is three payload bytes with two-digit padding on the
                     // last two. Bytes 1, 2, 3 give "1.02.03". It is compared as text with
