@@ -153,7 +153,7 @@ namespace KrakenV3ProCFU
             this.linkLabelcannotpoweron.Name = "linkLabelcannotpoweron";
             this.linkLabelcannotpoweron.Size = new System.Drawing.Size(385, 45);
             this.linkLabelcannotpoweron.TabIndex = 27;
-            this.linkLabelcannotpoweron.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+            this.linkLabelcannotpoweron.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabelcannotpoweron_LinkClicked);
             this.linkLabelcannotpoweron.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormFWUConnHeadset_MouseDown);
             this.linkLabelcannotpoweron.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormFWUConnHeadset_MouseMove);
             // 

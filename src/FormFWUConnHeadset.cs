@@ -790,7 +790,7 @@ namespace KrakenV3ProCFU
         /// Switches to the manual power-on instructions. cannotpoweron keeps the cable label hidden
         /// in later device events.
         /// </summary>
-        private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void linkLabelcannotpoweron_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {   
             cannotpoweron = true;
 

@@ -41,56 +41,56 @@ namespace KrakenV3ProCFU
             resources.ApplyResources(this.labelHeader, "labelHeader");
             this.labelHeader.BackColor = System.Drawing.Color.Transparent;
             this.labelHeader.Name = "labelHeader";
-            this.labelHeader.MouseDown += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseDown);
-            this.labelHeader.MouseMove += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseMove);
+            this.labelHeader.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseDown);
+            this.labelHeader.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseMove);
             // 
             // labelpluginDevice
             // 
             this.labelpluginDevice.BackColor = System.Drawing.Color.Transparent;
             resources.ApplyResources(this.labelpluginDevice, "labelpluginDevice");
             this.labelpluginDevice.Name = "labelpluginDevice";
-            this.labelpluginDevice.MouseDown += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseDown);
-            this.labelpluginDevice.MouseMove += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseMove);
+            this.labelpluginDevice.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseDown);
+            this.labelpluginDevice.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseMove);
             // 
             // labelPromptMessage
             // 
             this.labelPromptMessage.BackColor = System.Drawing.Color.Transparent;
             resources.ApplyResources(this.labelPromptMessage, "labelPromptMessage");
             this.labelPromptMessage.Name = "labelPromptMessage";
-            this.labelPromptMessage.MouseDown += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseDown);
-            this.labelPromptMessage.MouseMove += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseMove);
+            this.labelPromptMessage.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseDown);
+            this.labelPromptMessage.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseMove);
             // 
             // labelUpdateprogress
             // 
             this.labelUpdateprogress.BackColor = System.Drawing.Color.Transparent;
             resources.ApplyResources(this.labelUpdateprogress, "labelUpdateprogress");
             this.labelUpdateprogress.Name = "labelUpdateprogress";
-            this.labelUpdateprogress.MouseDown += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseDown);
-            this.labelUpdateprogress.MouseMove += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseMove);
+            this.labelUpdateprogress.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseDown);
+            this.labelUpdateprogress.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseMove);
             // 
             // labelUpdateInfor
             // 
             this.labelUpdateInfor.BackColor = System.Drawing.Color.Transparent;
             resources.ApplyResources(this.labelUpdateInfor, "labelUpdateInfor");
             this.labelUpdateInfor.Name = "labelUpdateInfor";
-            this.labelUpdateInfor.MouseDown += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseDown);
-            this.labelUpdateInfor.MouseMove += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseMove);
+            this.labelUpdateInfor.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseDown);
+            this.labelUpdateInfor.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseMove);
             // 
             // labeltargetver
             // 
             resources.ApplyResources(this.labeltargetver, "labeltargetver");
             this.labeltargetver.BackColor = System.Drawing.Color.Transparent;
             this.labeltargetver.Name = "labeltargetver";
-            this.labeltargetver.MouseDown += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseDown);
-            this.labeltargetver.MouseMove += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseMove);
+            this.labeltargetver.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseDown);
+            this.labeltargetver.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseMove);
             // 
             // labelCurFWver
             // 
             resources.ApplyResources(this.labelCurFWver, "labelCurFWver");
             this.labelCurFWver.BackColor = System.Drawing.Color.Transparent;
             this.labelCurFWver.Name = "labelCurFWver";
-            this.labelCurFWver.MouseDown += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseDown);
-            this.labelCurFWver.MouseMove += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseMove);
+            this.labelCurFWver.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseDown);
+            this.labelCurFWver.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseMove);
             // 
             // labelreconnectdongle2pc
             // 
@@ -116,8 +116,8 @@ namespace KrakenV3ProCFU
             this.progressBarupdate.ProgressBarColor = System.Drawing.Color.FromArgb(68, 214, 44);
             this.progressBarupdate.ProgressFont = new System.Drawing.Font("Arial", 10F);
             this.progressBarupdate.Value = 0;
-            this.progressBarupdate.MouseDown += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseDown);
-            this.progressBarupdate.MouseMove += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseMove);
+            this.progressBarupdate.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseDown);
+            this.progressBarupdate.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseMove);
             // 
             // backgroundWorkerDongleUpdater
             // 
@@ -154,10 +154,10 @@ namespace KrakenV3ProCFU
             this.buttonUpdate.TabStop = false;
             this.buttonUpdate.UseVisualStyleBackColor = false;
             this.buttonUpdate.Click += new System.EventHandler(this.buttonUpdate_Click);
-            this.buttonUpdate.MouseDown += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseDown);
+            this.buttonUpdate.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseDown);
             this.buttonUpdate.MouseEnter += new System.EventHandler(this.buttonUpdate_MouseEnter);
             this.buttonUpdate.MouseLeave += new System.EventHandler(this.buttonUpdate_MouseLeave);
-            this.buttonUpdate.MouseMove += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseMove);
+            this.buttonUpdate.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseMove);
             // 
             // buttonCancel
             // 
@@ -171,10 +171,10 @@ namespace KrakenV3ProCFU
             this.buttonCancel.TabStop = false;
             this.buttonCancel.UseVisualStyleBackColor = false;
             this.buttonCancel.Click += new System.EventHandler(this.buttonCancel_Click);
-            this.buttonCancel.MouseDown += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseDown);
+            this.buttonCancel.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseDown);
             this.buttonCancel.MouseEnter += new System.EventHandler(this.buttonCancel_MouseEnter);
             this.buttonCancel.MouseLeave += new System.EventHandler(this.buttonCancel_MouseLeave);
-            this.buttonCancel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseMove);
+            this.buttonCancel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseMove);
             // 
             // backgroundWorkerPairing
             // 
@@ -203,11 +203,11 @@ namespace KrakenV3ProCFU
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.MaximizeBox = false;
             this.Name = "FormFWUDongle";
-            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FormFWUStep1_FormClosed);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.FormFWUDongle_FormClosed);
             this.Load += new System.EventHandler(this.FormFWUDongle_Load);
-            this.Shown += new System.EventHandler(this.FormFWUStep1_Shown);
-            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseDown);
-            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.labelpluginDevice_MouseMove);
+            this.Shown += new System.EventHandler(this.FormFWUDongle_Shown);
+            this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseDown);
+            this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.FormFWUDongle_MouseMove);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

@@ -410,7 +410,7 @@ namespace KrakenV3ProCFU
         /// Together with MouseMove this drags the borderless form. Most controls share these
         /// handlers, and the offset is taken relative to the pressed control.
         /// </summary>
-        private void labelpluginDevice_MouseDown(object sender, MouseEventArgs e)
+        private void FormFWUDongle_MouseDown(object sender, MouseEventArgs e)
         {
             try
             {
@@ -430,7 +430,7 @@ namespace KrakenV3ProCFU
             }
         }
 
-        private void labelpluginDevice_MouseMove(object sender, MouseEventArgs e)
+        private void FormFWUDongle_MouseMove(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {
@@ -538,7 +538,7 @@ namespace KrakenV3ProCFU
                 checkingretry = false;
             }
         }
-        private void FormFWUStep1_Shown(object sender, EventArgs e)
+        private void FormFWUDongle_Shown(object sender, EventArgs e)
         {
             buttonUpdate.Location = new Point(Size.Width - buttonUpdate.Width - 40, Size.Height - buttonUpdate.Height - Common.hspacebtnbottom);
             buttonCancel.Location = new Point(buttonUpdate.Location.X - Common.wspacebutton - buttonCancel.Width, buttonUpdate.Location.Y);
@@ -598,7 +598,7 @@ namespace KrakenV3ProCFU
         /// Killing cmd.exe does not end the tools it started. closeoldapp in finally kills them by
         /// name even if the file cleanup throws.
         /// </summary>
-        private void FormFWUStep1_FormClosed(object sender, FormClosedEventArgs e)
+        private void FormFWUDongle_FormClosed(object sender, FormClosedEventArgs e)
         {
             try
             {
