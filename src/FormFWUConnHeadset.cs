@@ -338,7 +338,7 @@ namespace KrakenV3ProCFU
             headsetcomport.DataBits = 8;
             headsetcomport.StopBits = StopBits.One;
             // Reads never time out. The handler only reads bytes already counted by BytesToRead.
-            headsetcomport.ReadTimeout = -1;
+            headsetcomport.ReadTimeout = SerialPort.InfiniteTimeout;
             headsetcomport.WriteTimeout = 3000;
             headsetcomport.Handshake = Handshake.None;
             headsetcomport.DtrEnable = true;
@@ -406,7 +406,6 @@ namespace KrakenV3ProCFU
                 Array.Clear(ReceivedData, 0, ReceivedData.Length);
                 headsetcomport.Read(ReceivedData, 0, bytestoread);
 
-                String GUIRecvData = BitConverter.ToString(ReceivedData);
                 String tempstrGetStr = "";
 
                 // With subcmdackidx = 6 the fields sit at bytes 6 (sequence), 9 (reply type), 10

@@ -187,7 +187,7 @@ namespace KrakenV3ProCFU
             donglecomport.Parity = System.IO.Ports.Parity.None;
             donglecomport.DataBits = 8;
             donglecomport.StopBits = System.IO.Ports.StopBits.One;
-            donglecomport.ReadTimeout = -1;
+            donglecomport.ReadTimeout = SerialPort.InfiniteTimeout;
             donglecomport.WriteTimeout = 3000;
             donglecomport.Handshake = System.IO.Ports.Handshake.None;
             donglecomport.DtrEnable = true;
@@ -239,10 +239,9 @@ namespace KrakenV3ProCFU
                     {
                         donglecomport.Close();
                     }
-                    string actualver;
                     // Version is built from bytes 10..12 with two-digit minor and patch fields.
                     // For example, bytes 1, 2, 3 give "1.02.03".
-                    actualver = string.Format("{0}.{1:d2}.{2:d2}", dongleRecieveData[10], dongleRecieveData[11], dongleRecieveData[12]);
+                    string actualver = string.Format("{0}.{1:d2}.{2:d2}", dongleRecieveData[10], dongleRecieveData[11], dongleRecieveData[12]);
                     Common.SetVisibleControl(labelCurFWver, true);
                     Common.SetVisibleControl(labeltargetver, true);
                     Common.updateInfo.ActDongleFWVer = actualver;
@@ -624,10 +623,8 @@ namespace KrakenV3ProCFU
             Thread.CurrentThread.CurrentUICulture = localize.getCulture();
             // A single shell with redirected input and output lets commands be fed one at a time,
             // based on the output read so far.
-            string dirfwu = "cmd.exe";
             updatedongleprocess = new Process();
-            ProcessStartInfo infodongleupdate = new ProcessStartInfo(dirfwu);
-            updatedongleprocess.StartInfo = infodongleupdate;                        
+            updatedongleprocess.StartInfo = new ProcessStartInfo("cmd.exe");
             updatedongleprocess.StartInfo.UseShellExecute = false;
             updatedongleprocess.StartInfo.RedirectStandardOutput = true;
             updatedongleprocess.StartInfo.RedirectStandardInput = true;
@@ -1108,8 +1105,7 @@ namespace KrakenV3ProCFU
             Thread.CurrentThread.CurrentUICulture = localize.getCulture();
             e.Result = 1;
             int retry = 10;
-            byte[] CheckPairnStatus;
-            CheckPairnStatus = new byte[4] { 0x01, 0x99, 0xFC, 0x00 };
+            byte[] CheckPairnStatus = new byte[4] { 0x01, 0x99, 0xFC, 0x00 };
             Common.sendcmdresetevent.Reset();
             while (retry-- > 0)
             {

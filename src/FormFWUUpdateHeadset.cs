@@ -362,11 +362,8 @@ namespace KrakenV3ProCFU
         {
             var ci = CLocalize.getInstance();
             Thread.CurrentThread.CurrentUICulture = ci.getCulture();
-            string cmd = @"cmd.exe";
             updateheadsetprocess = new Process();
-            ProcessStartInfo startInfo = new ProcessStartInfo(cmd);
-
-            updateheadsetprocess.StartInfo = startInfo;
+            updateheadsetprocess.StartInfo = new ProcessStartInfo("cmd.exe");
             updateheadsetprocess.StartInfo.UseShellExecute = false;
             updateheadsetprocess.StartInfo.RedirectStandardOutput = true;
             updateheadsetprocess.StartInfo.RedirectStandardInput = true;
@@ -651,7 +648,7 @@ namespace KrakenV3ProCFU
                             }
                             pgbarpct = pct;
                         }
-                        else if ((int)(updatestep) < (int)(UpdateStep.HeadsetUpdate))
+                        else if (updatestep < UpdateStep.HeadsetUpdate)
                         {
                             // Backup-phase progress is squeezed into 4..10 so the four step
                             // reports (1 to 4) come first. Tool 50% becomes 4 + 3 = 7, and tool
@@ -725,7 +722,6 @@ namespace KrakenV3ProCFU
 
                 Array.Clear(ReceivedData, 0, ReceivedData.Length);
                 headsetcomport.Read(ReceivedData, 0, bytestoread);
-                string hexString = BitConverter.ToString(ReceivedData);
                 // Reply fields sit at fixed places from subcmdackidx (6): sequence at 6, reply
                 // type at 9, sub-command at 10, status at 11, payload from 12.
                 byte seqnum = ReceivedData[subcmdackidx];
@@ -1217,7 +1213,7 @@ namespace KrakenV3ProCFU
 
             // Data is copied to index 10 of a 43-byte frame, so a read longer than 33 bytes makes
             // Array.Copy throw.
-            byte[] bytes = stmbr.ReadBytes(Convert.ToInt32(Common.PACKLEN));
+            byte[] bytes = stmbr.ReadBytes(Common.PACKLEN);
 
             commandbyte[8] = (byte)bytes.Length;
             // An empty read ends the run with no packet, no result and no further step.
@@ -1225,7 +1221,7 @@ namespace KrakenV3ProCFU
                 return;
             if (calchecksum)
                 Common.CalculateCheckSum(bytes);
-            commandbyte[9] = (byte)offset++;
+            commandbyte[9] = offset++;
 
 
             Array.Copy(bytes, 0, commandbyte, 10, bytes.Length);
@@ -1608,18 +1604,17 @@ namespace KrakenV3ProCFU
 
         private void closeoldapp()
         {
-            Process[] p = Process.GetProcesses();
-            foreach (Process tmpp in p)
+            foreach (Process proc in Process.GetProcesses())
             {
                 // Matching is by substring of the process name. Any running process whose name
                 // contains one of these words is killed too.
-                if (tmpp.ProcessName.Contains("blhost") ||
-                    tmpp.ProcessName.Contains("flashtool") ||
-                    tmpp.ProcessName.Contains("datagen"))
+                if (proc.ProcessName.Contains("blhost") ||
+                    proc.ProcessName.Contains("flashtool") ||
+                    proc.ProcessName.Contains("datagen"))
                 {
                     try
                     {
-                        tmpp.Kill();
+                        proc.Kill();
                     }
                     catch (Exception)
                     {
