@@ -1,6 +1,0 @@
-using System.Timers;
-using System.Windows.Forms;
-
-namespace KrakenV3ProCFU
-{
-}

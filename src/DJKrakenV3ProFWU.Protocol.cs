@@ -1,3 +1,0 @@
-namespace KrakenV3ProCFU
-{
-}
