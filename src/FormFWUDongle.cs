@@ -547,8 +547,8 @@ namespace KrakenV3ProCFU
             // Scales the logo width from a 730-pixel design width. For example, Width 1095 gives a
             // factor of 1.5. The header font then shrinks one point at a time until the header
             // fits.
-            float radio = Width / 730.0f;
-            while (labelHeader.Width > Width - Common.logowidth * radio - 50)
+            float ratio = Width / 730.0f;
+            while (labelHeader.Width > Width - Common.logowidth * ratio - 50)
             {
                 labelHeader.Font = new Font(labelHeader.Font.FontFamily, labelHeader.Font.Size - 1);
             }
